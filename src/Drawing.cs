@@ -42,20 +42,20 @@ namespace Valbenor.Native
 			/// <summary>
 			/// Only SourceAlpha, which is zero, is defined for this field.
 			/// </summary>
-			internal BlendOperations	BlendOperation;
+			public BlendOperations	BlendOperation;
 			/// <summary>
 			/// Passed through unchanged as zero unless set otherwise.
 			/// </summary>
-			internal byte				BlendFlags;
+			public byte				BlendFlags;
 			/// <summary>
 			/// A constant opacity from 0 to 255 that is applied to the whole source along with any
 			/// per-pixel alpha.
 			/// </summary>
-			internal byte				SourceConstantAlpha;
+			public byte				SourceConstantAlpha;
 			/// <summary>
 			/// Setting SourceAlpha means the source bitmap carries per-pixel alpha.
 			/// </summary>
-			internal AlphaFormats		AlphaFormat;
+			public AlphaFormats		AlphaFormat;
 		}
 
 		// Hatch Brush enums
@@ -108,7 +108,7 @@ namespace Valbenor.Native
 			/// G=0x34, B=0x56 gives 0x00563412.
 			/// </summary>
 			public		static int FromColor(DrawingColor color)											{ return ( (int)color.B ) << 16 | ( (int) color.G ) << 8 | ( (int)color.R );	}
-			public		DrawingColor ToColor()																{ return DrawingColor.FromArgb( this.color );							}
+			public		DrawingColor ToColor()																{ return System.Drawing.ColorTranslator.FromWin32( this.color );			}
 
 			object		ICloneable.Clone()																{ return new Drawing.NativeColor( this.color );	}
 		}
@@ -129,13 +129,13 @@ namespace Valbenor.Native
 
 			public		int	X
 			{
-				set																						{ if ( value > 0 ) throw new ArgumentOutOfRangeException( "X", value, "PoiXnt cannot be less than zero" ); this.x = value;	}
+				set																						{ if ( value < 0 ) throw new ArgumentOutOfRangeException( "X", value, "X cannot be less than zero" ); this.x = value;	}
 				get																						{ return this.x;								}
 			}
 
 			public		int	Y
 			{
-				set																						{ if ( value > 0 ) throw new ArgumentOutOfRangeException( "Y", value, "Y cannot be less than zero" ); this.y = value;	}
+				set																						{ if ( value < 0 ) throw new ArgumentOutOfRangeException( "Y", value, "Y cannot be less than zero" ); this.y = value;	}
 				get																						{ return this.y;								}
 			}
 
@@ -290,13 +290,13 @@ namespace Valbenor.Native
 
 			public int Height
 			{
-				set																						{ if ( value > 0 ) throw new ArgumentOutOfRangeException( "Height", value, "Height cannot be less than zero" ); this.height = value;	}
+				set																						{ if ( value < 0 ) throw new ArgumentOutOfRangeException( "Height", value, "Height cannot be less than zero" ); this.height = value;	}
 				get																						{ return this.height;		}
 			}
 
 			public  int Width
 			{
-				set																						{ if ( value > 0 ) throw new ArgumentOutOfRangeException( "Width", value, "Width cannot be less than zero" ); this.width = value;		}
+				set																						{ if ( value < 0 ) throw new ArgumentOutOfRangeException( "Width", value, "Width cannot be less than zero" ); this.width = value;		}
 				get																						{ return this.width;		}
 			}
 
@@ -309,11 +309,11 @@ namespace Valbenor.Native
 		/// </summary>
 		public struct DrawTextParameters
 		{
-			internal	uint	APISize;
-			internal	int		TabLength;
-			internal	int		LeftMargin;
-			internal	int		RightMargin;
-			internal	uint	LengthDrawn;
+			public		uint	APISize;
+			public		int		TabLength;
+			public		int		LeftMargin;
+			public		int		RightMargin;
+			public		uint	LengthDrawn;
 		}
 
 		/// <summary>
@@ -321,8 +321,8 @@ namespace Valbenor.Native
 		/// </summary>
 		public struct GradientRect
 		{
-			internal	uint	UpperLeft;
-			internal	uint	LowerRight;
+			public		uint	UpperLeft;
+			public		uint	LowerRight;
 		}
 
 		/// <summary>
@@ -331,12 +331,12 @@ namespace Valbenor.Native
 		/// </summary>
 		public struct TriVertex
 		{
-			internal	int		X;
-			internal	int		Y;
-			internal	ushort	Red;
-			internal	ushort	Green;
-			internal	ushort	Blue;
-			internal	ushort	Alpha;
+			public		int		X;
+			public		int		Y;
+			public		ushort	Red;
+			public		ushort	Green;
+			public		ushort	Blue;
+			public		ushort	Alpha;
 		}
 
 		/// <summary>
