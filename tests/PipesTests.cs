@@ -10,7 +10,7 @@ namespace Valbenor.Native.Tests
 	public class PipesTests
 	{
 		[Fact]
-		public void CallNamedPipeSendsAMessageAndReadsTheReply()
+		public async Task CallNamedPipeSendsAMessageAndReadsTheReply()
 		{
 			string		name		= "valbenor-call-" + Guid.NewGuid().ToString( "N" );
 			using ( NamedPipeServerStream server = new NamedPipeServerStream( name ) )
@@ -27,7 +27,7 @@ namespace Valbenor.Native.Tests
 				Assert.True( Pipes.CallNamedPipe( @"\\.\pipe\" + name, "hello", 5, reply, reply.Capacity, out read, 5000 ) );
 				Assert.Equal( 5, read );
 				Assert.Equal( "hello", reply.ToString() );
-				echo.Wait();
+				await echo;
 			}
 		}
 

@@ -37,8 +37,6 @@ namespace Valbenor.Native.Tests
 					Application.DoEvents();
 				}
 				Assert.True( painted > 0 );
-				Messages.Msg	msg;
-				while ( Messages.PeekMessage( out msg, form.Handle, 0, 0, 1 ) ) { }
 			}
 		}
 
@@ -50,14 +48,15 @@ namespace Valbenor.Native.Tests
 				form.Show();
 				Drawing.Rect	client		= new Drawing.Rect( form.ClientRectangle );
 				Messages.Msg	msg;
+				while ( Messages.PeekMessage( out msg, IntPtr.Zero, 0, 0, 1 ) ) { }
 				Assert.True( Drawing.InvalidateRect( form.Handle, ref client, true ) );
 
 				Assert.False( Messages.PeekMessage( out msg, new IntPtr( 1 ), 0, 0, 0 ) );
 				Assert.False( Messages.PeekMessage( out msg, form.Handle, 0x0010, 0x0020, 0 ) );
-				Assert.True( Messages.PeekMessage( out msg, form.Handle, 0x000F, 0x000F, 0 ) );
+				Assert.True( Messages.PeekMessage( out msg, IntPtr.Zero, 0x000F, 0x000F, 0 ) );
 				Assert.Equal( form.Handle, msg.windowHandle );
 				Assert.Equal( 0x000F, msg.message );
-				Assert.True( Messages.PeekMessage( out msg, IntPtr.Zero, 0, 0, 1 ) );
+				Assert.True( Messages.PeekMessage( out msg, form.Handle, 0, 0, 1 ) );
 				Assert.False( Messages.PeekMessage( out msg, form.Handle, 0, 0, 0 ) );
 			}
 		}
