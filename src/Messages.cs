@@ -23,10 +23,8 @@ namespace Valbenor.Native
 			public IntPtr		windowHandle;
 			[MarshalAs(UnmanagedType.U4)]
 			public int			message;
-			[MarshalAs(UnmanagedType.U4)]
-			public int			wParam;
-			[MarshalAs(UnmanagedType.U4)]
-			public int			lParam;
+			public IntPtr		wParam;
+			public IntPtr		lParam;
 			[MarshalAs(UnmanagedType.U4)]
 			public int			time;
 			[MarshalAs(UnmanagedType.Struct)]

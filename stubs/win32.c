@@ -24,7 +24,7 @@ typedef intptr_t	HANDLE;
 typedef struct { int left, top, right, bottom; }						RECT;
 typedef struct { int x, y; }											POINT;
 typedef struct { int cx, cy; }											SIZE;
-typedef struct { HANDLE hwnd; uint32_t message, wParam, lParam, time; POINT pt; }	MSG;
+typedef struct { HANDLE hwnd; uint32_t message; uintptr_t wParam, lParam; uint32_t time; POINT pt; }	MSG;
 typedef struct { uint8_t operation, flags, constantAlpha, format; }	BLENDFUNCTION;
 typedef struct { uint32_t size; int tabLength, leftMargin, rightMargin; uint32_t drawn; }	DRAWTEXTPARAMS;
 typedef struct { uint32_t upperLeft, lowerRight; }						GRADIENT_RECT;

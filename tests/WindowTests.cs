@@ -56,6 +56,7 @@ namespace Valbenor.Native.Tests
 				Assert.True( Messages.PeekMessage( out msg, IntPtr.Zero, 0x000F, 0x000F, 0 ) );
 				Assert.Equal( form.Handle, msg.windowHandle );
 				Assert.Equal( 0x000F, msg.message );
+				Assert.Equal( Control.MousePosition, new System.Drawing.Point( msg.point.X, msg.point.Y ) );
 				Assert.True( Messages.PeekMessage( out msg, form.Handle, 0, 0, 1 ) );
 				Assert.False( Messages.PeekMessage( out msg, form.Handle, 0, 0, 0 ) );
 			}
