@@ -23,6 +23,15 @@ namespace Valbenor.Native
 
 		#endregion events
 
+		#region fields
+
+		/// <summary>
+		/// Set by the handle constructor: the window belongs to its owner, so Dispose releases it.
+		/// </summary>
+		private	bool											subclassed;
+
+		#endregion fields
+
 		#region constructor
 
 		/// <summary>
@@ -31,6 +40,7 @@ namespace Valbenor.Native
 		public				NotifyWindow( IntPtr handle )								
 		{ 
 			this.AssignHandle(handle); 
+			this.subclassed	= true;
 		}
 
 		/// <summary>
@@ -68,7 +78,10 @@ namespace Valbenor.Native
 		public	void		Dispose()											
 		{
 			// The zero check lets Dispose run more than once without destroying the handle twice.
-			if ( this.Handle != IntPtr.Zero )
+			// A subclassed window is only released, and goes on living.
+			if ( this.Handle != IntPtr.Zero && this.subclassed )
+				this.ReleaseHandle();
+			else if ( this.Handle != IntPtr.Zero )
 				this.DestroyHandle();
 		}
 

@@ -20,7 +20,7 @@ namespace Valbenor.Native.Tests
 		}
 
 		[Fact]
-		public void SubclassedFormRaisesOnMessageBeforeDefaultProcessingAndDisposeDestroysIt()
+		public void SubclassedFormRaisesOnMessageBeforeDefaultProcessingAndDisposeReleasesIt()
 		{
 			using ( Form form = new Form() )
 			{
@@ -42,7 +42,10 @@ namespace Valbenor.Native.Tests
 				Assert.Equal( (System.IntPtr)42, window.paintResult );
 
 				window.Dispose();
-				Assert.False( form.IsHandleCreated );
+				Assert.True( form.IsHandleCreated );
+				form.Invalidate();
+				form.Update();
+				Assert.Equal( 2, seen );
 				window.Dispose();
 			}
 		}
