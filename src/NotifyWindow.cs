@@ -79,10 +79,13 @@ namespace Valbenor.Native
 		{
 			// The zero check lets Dispose run more than once without destroying the handle twice.
 			// A subclassed window is only released, and goes on living.
-			if ( this.Handle != IntPtr.Zero && this.subclassed )
-				this.ReleaseHandle();
-			else if ( this.Handle != IntPtr.Zero )
-				this.DestroyHandle();
+			if ( this.Handle != IntPtr.Zero )
+			{
+				if ( this.subclassed )
+					this.ReleaseHandle();
+				else
+					this.DestroyHandle();
+			}
 		}
 
 		#endregion destructor
