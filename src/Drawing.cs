@@ -107,7 +107,7 @@ namespace Valbenor.Native
 			/// Packs blue into the high byte and red into the low byte. For example, R=0x12,
 			/// G=0x34, B=0x56 gives 0x00563412.
 			/// </summary>
-			public		static int FromColor(DrawingColor color)											{ return ( (int)color.B ) << 16 | ( (int) color.G ) << 8 | ( (int)color.R );	}
+			public		static int FromColor(DrawingColor color)											{ return color.B << 16 | color.G << 8 | color.R;	}
 			public		DrawingColor ToColor()																{ return System.Drawing.ColorTranslator.FromWin32( this.color );			}
 
 			object		ICloneable.Clone()																{ return new Drawing.NativeColor( this.color );	}
