@@ -241,8 +241,7 @@ namespace Valbenor.Native
 			/// </summary>
 			public		System.Drawing.Rectangle ToRectangle()
 			{
-				DrawingRectangle rectangle = new System.Drawing.Rectangle(this.left, this.top, this.Width, this.Height);
-				return rectangle;
+				return new DrawingRectangle(this.left, this.top, this.Width, this.Height);
 			}
 			public		int Width
 			{
