@@ -374,8 +374,8 @@ namespace Valbenor.Native
 		}
 
 		/// <summary>
-		/// Corner and diagonal values are sums of the single edge bits, as the trailing notes show.
-		/// For example, Diagonal(16) with TopRight(6) gives 22.
+		/// Corner and diagonal values are sums of the single edge bits. For example, Diagonal(16)
+		/// with TopRight(6) gives 22.
 		/// </summary>
 		[Flags]
 		public enum BorderType
@@ -390,10 +390,10 @@ namespace Valbenor.Native
 			BottomRight             =      12,
 			Rect                    =      15,
 			Diagonal                =      16,
-			DiagonalEndTopRight     =      22, // Diagonal | TopRight,         
-			DiagonalEndTopLeft      =      19, // Diagonal | TopLeft,
-			DiagonalEndBottomLeft   =      25, // Diagonal | BottomLeft,
-			DiagonalEndBottomRight  =      28, // Diagonal | BottomRight 
+			DiagonalEndTopRight     =      Diagonal | TopRight,
+			DiagonalEndTopLeft      =      Diagonal | TopLeft,
+			DiagonalEndBottomLeft   =      Diagonal | BottomLeft,
+			DiagonalEndBottomRight  =      Diagonal | BottomRight,
 			Middle                  =      2048, // 0x800
 			Soft                    =      4096, // 0x1000
 			Adjust                  =      8192, // 0x2000
